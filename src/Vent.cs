@@ -26,7 +26,7 @@ public class Vent : MonoBehaviour
         playerScript = GetComponent<PlayerController>();
         // sharedMaterial is the asset shared by every renderer using it, so this alpha change
         // reaches all vents at once.
-        canTeleportShader.sharedMaterial.SetFloat("_AlphaValue", 0);
+        canTeleportShader.sharedMaterial.SetFloat("_alphaValue", 0);
     }
 
     // Update is called once per frame
