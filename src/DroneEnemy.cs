@@ -39,6 +39,7 @@ public class DroneEnemy : EnemyThatCanMove
     // Update is called once per frame
     void Update()
     {
+        base.Update();
         Debug.Log(canKill);
         if (Input.GetKeyDown(KeyCode.Q) && canKill)
         {

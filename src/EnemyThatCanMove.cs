@@ -16,7 +16,7 @@ public class EnemyThatCanMove : Enemy
         transform.position = _respawnPoint;
     }
 
-    private void Update()
+    protected void Update()
     {
         // The body leans 6 degrees against the direction of travel: moving left (-1) gives +6
         // about z. It turns at 20 deg/s while moving and 4 deg/s while stopped.

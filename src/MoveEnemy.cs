@@ -31,6 +31,7 @@ public class MoveEnemy : EnemyThatCanMove
     // Update is called once per frame
     void Update()
     {
+        base.Update();
         Debug.Log(canKill);
         if (Input.GetKeyDown(KeyCode.Q) && canKill)
         {
