@@ -211,7 +211,7 @@ public static class Scenes
         var tilemap = Obj("Tilemap", 0, 0).AddComponent<Tilemap>();
         Add<PlantTest>(Obj("PlantTest", 88, 2), "verticalSearchRange", 3f, "tilemap", tilemap, "bigPlantPrefab", plant, "mediumPlantPrefab", plant, "smallPlantPrefab", plant,
             "centerTreePrefab", tree, "groundLayer", Mask(Ground), "obstacleLayer", Mask(Wall), "rings", new[] {
-                new RingSettings { spawnCount = 6 }, new RingSettings { spawnCount = 6, minRadius = 3, maxRadius = 4.5f, plantSize = PlantSize.Small } });
+                new RingSettings { spawnCount = 6 }, new RingSettings { spawnCount = 6, minRadius = 3, maxRadius = 4.5f, minScale = 0.3f, maxScale = 0.5f, plantSize = PlantSize.Small } });
 
         var far = Obj("FarHills", 0, 3);
         far.AddComponent<SpriteRenderer>().size = new Vector2(30, 10);

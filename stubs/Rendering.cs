@@ -12,6 +12,7 @@ namespace UnityEngine
         public Material(string name) { this.name = name; }
         public void SetFloat(string property, float value) => floats[property] = value;
         public float GetFloat(string property) => floats.TryGetValue(property, out var v) ? v : 0;
+        public bool HasFloat(string property) => floats.ContainsKey(property);
     }
 
     public class Sprite : Object
