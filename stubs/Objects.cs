@@ -124,7 +124,8 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
-        public Transform transform => gameObject.transform;
+        /// <summary>Throws for a destroyed component, as Unity does.</summary>
+        public Transform transform => destroyed ? throw new MissingReferenceException($"The object of type '{GetType().Name}' has been destroyed but you are still trying to access it.") : gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag => gameObject.tag;
         public bool CompareTag(string t) => gameObject.CompareTag(t);
@@ -133,6 +134,11 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         /// <summary>Gives a copy made by Instantiate its own mutable state.</summary>
         internal virtual void Copied() { }
+    }
+
+    public class MissingReferenceException : System.Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class Behaviour : Component

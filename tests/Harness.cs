@@ -20,6 +20,7 @@ public abstract class Harness : IDisposable
         Console.SetOut(output);
         UnityEngine.Random.InitState(7);
         Application.quitRequested = false;
+        Input.Hold();
         Scenes.Register();
         SceneManager.LoadScene(scene);
         Engine.Frame();

@@ -219,7 +219,7 @@ public class LevelTests : Harness
     [Fact]
     public void PlantTrailDropsBehindEverySpawnDistance()
     {
-        Play("40 Right", "1");
+        Play("45 Right", "1");
         var trail = Object.FindObjectsOfType<Plant>().Select(p => p.transform.position.x).OrderBy(x => x).ToList();
         Assert.Equal(3, trail.Count);
         Assert.Equal(-0.5f, trail[0], 2);
