@@ -78,7 +78,7 @@ public static class Program
         if (player == null) return s + " menu: " + string.Join(" ", Object.FindObjectsOfType<Animator>().Select(a => $"{a.name}={a.currentState}@{a.transform.localScale.x:0.00}"));
         s += $" player {At(player.transform.position)} canAct={player.canAct}";
         foreach (var e in Scenes.Enemies)
-            s += e == null || !e.gameObject.activeSelf ? $" | {Scenes.Names[e]} down" : $" | {e.name} {At(e.transform.position)}";
+            s += !e.gameObject.activeSelf ? $" | {e.name} down" : $" | {e.name} {At(e.transform.position)}";
         var door = Object.FindAnyObjectByType<Door>();
         if (door != null) s += $" | door {(door.GetComponent<Collider2D>().enabled ? "closed" : "open")}";
         var checkpoint = Object.FindAnyObjectByType<RespawnManager>()?.lastCheckpoint;

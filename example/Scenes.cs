@@ -12,7 +12,6 @@ public static class Scenes
 
     /// <summary>The enemies of the loaded level, kept for the status line even once destroyed.</summary>
     public static readonly List<Enemy> Enemies = new List<Enemy>();
-    public static readonly Dictionary<Enemy, string> Names = new Dictionary<Enemy, string>();
 
     public static void Register()
     {
@@ -35,11 +34,11 @@ public static class Scenes
         return g;
     }
 
-    static GameObject Prefab(string name, int layer = 0, float w = 0.5f, float h = 0.5f)
+    static GameObject Prefab(string name, int layer = 0)
     {
         var g = GameObject.Prefab(name);
         g.layer = layer;
-        g.AddComponent<SpriteRenderer>().size = new Vector2(w, h);
+        g.AddComponent<SpriteRenderer>();
         return g;
     }
 
@@ -114,7 +113,7 @@ public static class Scenes
         var spark = Prefab("Spark");
         var plant = Prefab("Plant");
         Add<Plant>(plant, "plants", new List<Sprite> { new Sprite("Fern"), new Sprite("Flower"), new Sprite("Grass") });
-        var tree = Prefab("Tree", 0, 1, 3);
+        var tree = Prefab("Tree");
         var wrench = Prefab("Wrench");
         var gear = Prefab("Gear", GearLayer);
         Add<Gear>(gear, "speed", 10f, "detectionRadius", 0.25f, "wallLayer", Mask(Ground, Wall, Climbable), "enemyLayer", Mask(EnemyLayer), "maxBounces", 5, "particles", spark);
@@ -197,7 +196,6 @@ public static class Scenes
         var camera = Enemy("SecurityCamera", 66, 8, 0, -2, 1.5f, 3, 0, "Watch:1");
         Enemies.Clear();
         Enemies.AddRange(new Enemy[] { m, d, p, camera.AddComponent<CameraEnemy>() });
-        foreach (var e in Enemies) Names[e] = e.name;
 
         // The door, the respawn point that grows behind it, and the garden.
         var door = Obj("Door", 72, 5);

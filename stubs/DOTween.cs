@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, OutQuad, InOutQuart, OutBack }
+    public enum Ease { OutQuad, InOutQuart, OutBack }
     public enum RotateMode { Fast }
 
     public class Tween
@@ -20,7 +20,6 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.Linear: return t;
                 case Ease.InOutQuart: return t < 0.5f ? 8 * t * t * t * t : 1 - (float)Math.Pow(-2 * t + 2, 4) / 2;
                 case Ease.OutBack: { const float s = 1.70158f; float u = t - 1; return u * u * ((s + 1) * u + s) + 1; }
                 default: return 1 - (1 - t) * (1 - t);

@@ -23,14 +23,12 @@ namespace UnityEngine
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => $"({x:0.00}, {y:0.00})";
     }
 
     public struct Vector3
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 right => new Vector3(1, 0, 0);
@@ -45,7 +43,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     public struct Vector3Int
@@ -62,7 +59,6 @@ namespace UnityEngine
         public static Quaternion identity => new Quaternion(0);
         public Vector3 eulerAngles => new Vector3(0, 0, ((angle % 360) + 360) % 360);
         public static Quaternion Euler(float x, float y, float z) => new Quaternion(z);
-        public static Quaternion Euler(Vector3 e) => new Quaternion(e.z);
         static float AngleOf(Vector2 v) => Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg;
         public static Quaternion FromToRotation(Vector3 from, Vector3 to) => new Quaternion(AngleOf(to) - AngleOf(from));
         /// <summary>Looks along z with the given up: turns world up onto upwards.</summary>

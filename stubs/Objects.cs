@@ -49,7 +49,6 @@ namespace UnityEngine
         internal bool inScene;
         public bool activeSelf { get; private set; } = true;
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         /// <summary>A new object is in the loaded scene; one parented under a prefab is kept out of it.</summary>
         public GameObject(string name)
@@ -202,7 +201,6 @@ namespace UnityEngine
                     g.inScene = p.gameObject.inScene;
                 }
         }
-        public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
 
         Vector3 FromLocal(Vector3 p) => localPosition + localRotation * new Vector3(p.x * localScale.x, p.y * localScale.y, p.z * localScale.z);
@@ -233,6 +231,8 @@ namespace UnityEngine
                 return new Vector3(s.x * localScale.x, s.y * localScale.y, s.z * localScale.z);
             }
         }
+        /// <summary>A size in this object's space, measured in the world: scaled by the parents too, rotation ignored.</summary>
+        internal Vector3 Scaled(Vector2 size) { var s = lossyScale; return new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), 0); }
         public Vector3 right
         {
             get => rotation * Vector3.right;

@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector2 offset;
         internal Vector2 Center => transform.TransformPoint(offset);
         public virtual Bounds bounds => new Bounds(Center, Vector3.zero);
-        internal bool Live => enabled && !destroyed && gameObject.activeInHierarchy && gameObject.inScene;
         internal Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
     }
 
@@ -21,7 +20,7 @@ namespace UnityEngine
         public Vector2 size = Vector2.one;
         public override Bounds bounds
         {
-            get { var s = transform.lossyScale; return new Bounds(Center, new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), 0)); }
+            get => new Bounds(Center, transform.Scaled(size));
         }
     }
 
@@ -53,7 +52,7 @@ namespace UnityEngine
     {
         internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
-        static IEnumerable<Collider2D> All() => Engine.Live().SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled);
+        static IEnumerable<Collider2D> All() => Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled);
         static IEnumerable<Collider2D> InMask(int mask) => All().Where(c => (mask & (1 << c.gameObject.layer)) != 0);
 
         /// <summary>Where a ray from o along unit d enters the box [min,max], with the face's normal; false if it misses or starts inside.</summary>
@@ -150,7 +149,7 @@ namespace UnityEngine
         {
             var colliders = All().ToList();
             var statics = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
-            foreach (var body in Engine.Live().SelectMany(g => g.components).OfType<Rigidbody2D>().ToList())
+            foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 body.linearVelocity += new Vector2(0, -9.81f * body.gravityScale * dt);
                 body.transform.position += (Vector3)(body.linearVelocity * dt);

@@ -28,7 +28,7 @@ namespace UnityEngine
         public Vector2 size = Vector2.one;
         public Bounds bounds
         {
-            get { var s = transform.lossyScale; return new Bounds(transform.position, new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), 0)); }
+            get => new Bounds(transform.position, transform.Scaled(size));
         }
     }
 
