@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A patrolling drone that the player can take down with Q after entering its trigger.
+/// A patrolling drone that the player can take down with Q while inside its trigger.
 /// </summary>
 public class DroneEnemy : EnemyThatCanMove
 {
@@ -49,6 +49,7 @@ public class DroneEnemy : EnemyThatCanMove
     }
     public IEnumerator GetKilled()
     {
+        canKill = false;
 
         // Whether the player is above or below the pivot picks the death animation and the sound.
         if (player.gameObject.transform.position.y > pivot.transform.position.y)
@@ -112,6 +113,14 @@ public class DroneEnemy : EnemyThatCanMove
             this.player = collision.GetComponentInParent<PlayerController>();
             this.sr = collision.GetComponent<SpriteRenderer>();
             canKill = true;
+        }
+    }
+
+    private void OnTriggerExit2D(Collider2D collision)
+    {
+        if (collision.CompareTag("Player"))
+        {
+            canKill = false;
         }
     }
 }

@@ -26,7 +26,7 @@ public class EnemyDetectionBox : MonoBehaviour
         // For line of sight, the first collider on detectionLayer within 5 units toward the player
         // must itself be tagged Player. Anything else on the layer blocks the view.
         RaycastHit2D hit = Physics2D.Raycast(this.transform.position, _playerTransform.position - transform.position, 5f, detectionLayer);
-        Debug.DrawRay(this.transform.position, _playerTransform.position - this.transform.position * Mathf.Infinity, Color.red);
+        Debug.DrawRay(this.transform.position, _playerTransform.position - this.transform.position, Color.red);
         if (hit.collider != null && hit.collider.gameObject.tag == "Player")
         {
             canDetectPlayer = true;

@@ -42,6 +42,7 @@ public class MoveEnemy : EnemyThatCanMove
     }
     public IEnumerator GetKilled()
     {
+        canKill = false;
         // FixedUpdate keeps calling Move, so a speed of zero holds the body still during the death
         // animation.
         moveSpeed = 0;
@@ -90,6 +91,14 @@ public class MoveEnemy : EnemyThatCanMove
             this.player = collision.GetComponentInParent<PlayerController>();
             this.sr = collision.GetComponent<SpriteRenderer>();
             canKill = true;
+        }
+    }
+
+    private void OnTriggerExit2D(Collider2D collision)
+    {
+        if (collision.CompareTag("Player"))
+        {
+            canKill = false;
         }
     }
 }

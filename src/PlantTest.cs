@@ -137,7 +137,7 @@ public class PlantTest : MonoBehaviour
         Quaternion rotation = isCeiling ? Quaternion.Euler(0, 0, 180) : Quaternion.identity;
         if (Mathf.Abs(hit.normal.x) > 0.1f)
         {
-            rotation = Quaternion.FromToRotation(isCeiling ? Vector2.down : Vector2.up, hit.normal);
+            rotation = Quaternion.FromToRotation(Vector2.up, hit.normal);
         }
 
         GameObject plant = Instantiate(prefab, spawnPos, rotation);
@@ -155,8 +155,8 @@ public class PlantTest : MonoBehaviour
         // Without a tilemap, the hit point is pushed out along the normal.
         if (tilemap == null) return hit.point + (hit.normal * surfaceOffset);
 
-        // 1. Find which cell we hit
-        Vector3Int cellPos = tilemap.WorldToCell(hit.point);
+        // 1. Find which cell we hit (a point just inside the surface, as the hit lies on the cell's edge)
+        Vector3Int cellPos = tilemap.WorldToCell(hit.point - hit.normal * 0.01f);
 
         // 2. Get the exact world center of that cell
         Vector3 cellCenter = tilemap.GetCellCenterWorld(cellPos);

@@ -66,7 +66,7 @@ public class PlayerController : MonoBehaviour
                 canClimbAgain = true;
                 isGrounded = true;
                 animator.SetBool("isGrounded", true);
-                animator.SetTrigger("landed");
+                if (wasInAir) animator.SetTrigger("landed");
                 stoppedClimbing = false;
                 moveSpeed = moveSpeedMax;
 

@@ -37,6 +37,7 @@ public class ProbeEnemy : Enemy
     }
     public IEnumerator GetKilled()
     {
+        canKill = false;
 
         animator.Play("Death");
         player.canAct = false;
@@ -90,5 +91,13 @@ public class ProbeEnemy : Enemy
             canKill = true;
         }
 
+    }
+
+    private void OnTriggerExit2D(Collider2D collision)
+    {
+        if (collision.CompareTag("Player"))
+        {
+            canKill = false;
+        }
     }
 }

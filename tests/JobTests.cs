@@ -212,8 +212,17 @@ public class LevelTests : Harness
         var plants = Object.FindObjectsOfType<Plant>().Select(p => p.transform).Where(t => Mathf.Abs(t.position.x - 88) < 5).ToList();
         Assert.Contains(plants, t => t.rotation.eulerAngles.z == 180);
         Assert.Contains(plants, t => t.rotation.eulerAngles.z == 0);
-        Assert.All(plants, t => Assert.Equal(Mathf.Round(t.position.y), t.position.y - (t.rotation.eulerAngles.z == 180 ? -0.05f : 0.05f), 3));
+        Assert.All(plants, t => Assert.Equal(t.rotation.eulerAngles.z == 180 ? 4.95f : 0.05f, t.position.y, 3));
         Assert.All(plants, t => Assert.True(Mathf.Abs(t.localScale.y) <= 0.5f || Mathf.Abs(t.localScale.y) >= 0.7f));
+
+        // Under a rounded ceiling the plants still hang, tilted along its surface.
+        var dome = new GameObject("TestDome") { layer = Scenes.Ground };
+        dome.transform.localPosition = new Vector3(88, 6, 0);
+        dome.AddComponent<CircleCollider2D>().radius = 1.5f;
+        Play("1", "1 E", "30");
+        var hanging = Object.FindObjectsOfType<Plant>().Select(p => p.transform.rotation.eulerAngles.z).Where(z => z != 0).ToList();
+        Assert.Contains(hanging, z => z != 180);
+        Assert.All(hanging, z => Assert.InRange(z, 120, 240));
     }
 
     [Fact]

@@ -57,6 +57,20 @@ public class RuleTests : Harness
     }
 
     [Theory]
+    [InlineData("Driver", 50.2f, 54.2f)]
+    [InlineData("Drone", 28.5f, 32.5f)]
+    [InlineData("Probe", 59.2f, 55.2f)]
+    public void TakeDownNeedsThePlayerStillInRange(string enemy, float near, float away)
+    {
+        PutPlayer(near);
+        Play("2");
+        PutPlayer(away);
+        Play("2", "1 Q", "1");
+        Assert.True(Player.canAct);
+        Assert.Equal(0, Posts("Kill\\w+ on " + enemy));
+    }
+
+    [Theory]
     [InlineData(0.5f, "DeathDown", "KillDroneBot")]
     [InlineData(2.6f, "DeathUp", "KillDroneTop")]
     public void DroneDeathDependsOnThePlayersHeight(float height, string death, string sound)
