@@ -19,7 +19,7 @@ public class Gear : MonoBehaviour
         Vector3 mouseWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         mouseWorld.z = 0f; 
 
-        currentDirection = (Vector2)(mouseWorld - transform.position).normalized;
+        currentDirection = (mouseWorld - transform.position).normalized;
         transform .right = currentDirection;
         
 

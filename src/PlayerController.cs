@@ -144,7 +144,7 @@ public class PlayerController : MonoBehaviour
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             mousePos.z = 0f;
             // Flattening z to 0 keeps the camera depth out of the direction vector.
-            Vector2 throwDirection = (mousePos - (Vector3)transform.position).normalized;
+            Vector2 throwDirection = (mousePos - transform.position).normalized;
             // The throw marker sits orbitDistance from orbitPoint along the aim and is rotated to
             // face it.
             throwArea.transform.position = new Vector2(orbitPoint.transform.position.x + throwDirection.x * orbitDistance, orbitPoint.transform.position.y + throwDirection.y * orbitDistance);
