@@ -53,9 +53,7 @@ public class EnemyDetectionBox : MonoBehaviour
             transform.GetComponentInParent<EnemyThatCanMove>()?.DisableMove();
             WwiseManager.SoundManagerInstance.PlayerDetected?.Post(this.gameObject);
             collision.GetComponentInParent<PlayerController>().StopMove();
-            var playerController = FindAnyObjectByType<PlayerController>();
-            var playerAnimator = _playerTransform.gameObject.GetComponentInChildren<Animator>();
-            playerController.StopMove();
+            FindAnyObjectByType<PlayerController>().StopMove();
             playOnce = false;
         }
     }
