@@ -54,17 +54,17 @@ public class Door : MonoBehaviour
     /// </summary>
     bool RoomCleared()
     {
-        int x = 0;
+        int inactiveCount = 0;
         for (int i = 0; i < requiredEnemies.Count; i++)
         {
             // An enemy counts as down once it is inactive. GetKilled and Gear both deactivate
             // enemies rather than destroy them.
             if (!requiredEnemies[i].gameObject.activeSelf)
             {
-                x += 1;
+                inactiveCount += 1;
             }
         }
-        if (x >= requiredEnemies.Count)
+        if (inactiveCount >= requiredEnemies.Count)
         {
             foreach (Enemy enemy in requiredEnemies)
             {

@@ -20,16 +20,16 @@ public class EnemyThatCanMove : Enemy
     {
         // The body leans 6 degrees against the direction of travel: moving left (-1) gives +6
         // about z. It turns at 20 deg/s while moving and 4 deg/s while stopped.
-        Quaternion teta = Quaternion.Euler(0, 0, 6 * (-moveDirection));
+        Quaternion targetTilt = Quaternion.Euler(0, 0, 6 * (-moveDirection));
         
         if (canMove)
         {
-            transform.localRotation = Quaternion.RotateTowards(transform.localRotation,teta,20*Time.deltaTime);
+            transform.localRotation = Quaternion.RotateTowards(transform.localRotation,targetTilt,20*Time.deltaTime);
 
         }
         else if (!canMove)
         {           
-                transform.localRotation= Quaternion.RotateTowards(transform.localRotation, teta, 4 * Time.deltaTime);
+                transform.localRotation= Quaternion.RotateTowards(transform.localRotation, targetTilt, 4 * Time.deltaTime);
            
         }
     }

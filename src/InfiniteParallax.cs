@@ -52,7 +52,7 @@ public class InfiniteParallax : MonoBehaviour
             float camX = cam.position.x;
             // The share of camera travel the layer does not follow; when it passes one width, the
             // start shifts a tile.
-            float tempDist = camX * (1 - l.parallaxStrength);
+            float unfollowedDist = camX * (1 - l.parallaxStrength);
             float distMoved = camX * l.parallaxStrength;
 
             l.layer.position = new Vector3(l.startPosX + distMoved, cam.position.y, l.layer.position.z);
@@ -63,11 +63,11 @@ public class InfiniteParallax : MonoBehaviour
 
             // Shifting startPosX by a whole width keeps the layer in view once the camera has
             // outrun it.
-            if (tempDist > l.startPosX + l.width)
+            if (unfollowedDist > l.startPosX + l.width)
             {
                 l.startPosX += l.width;
             }
-            else if (tempDist < l.startPosX - l.width)
+            else if (unfollowedDist < l.startPosX - l.width)
             {
                 l.startPosX -= l.width;
             }
